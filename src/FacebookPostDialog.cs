@@ -52,6 +52,7 @@ public class FacebookPostDialog : MonoBehaviour {
 	}
 	
 	private void cancel() {
+		GameObject.Find("EndGameWindow(Clone)").GetComponent<EndWindowController>().clickable = true;
 		Destroy(gameObject);
 	}
 	

@@ -71,8 +71,8 @@ public class LevelInterface : MonoBehaviour {
 		int level = 1;
 		// 33 rows by 3 columns gives 99 cells; the check below stops at level 100.
 		for(int i = 0; i < 33; i++) {
-			// totalHeight grows by one circle per row, but rows are spaced two circles apart.
-			totalHeight += circleDimension;
+			// totalHeight grows by two circles per row, as rows are spaced two circles apart.
+			totalHeight += circleDimension * 2;
 			for(int j = 0; j < 3; j++) {
 				if(level==100) {
 					break;

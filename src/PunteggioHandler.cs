@@ -41,8 +41,8 @@ public class PunteggioHandler : MonoBehaviour {
 	}
 
 	public void setValue(int value){
-		// Equal values start nothing; a rise counts up by 100 per frame, a drop counts down by 20
-		// per frame with a coin sound each step.
+		// Equal values start nothing; a rise counts up by up to 100 per frame, a drop counts down
+		// by 20 per frame with a coin sound each step.
 		if (value > punteggioValue)
 			StartCoroutine (IncreaseValueTo (value));
 		if (value < punteggioValue)
@@ -50,10 +50,9 @@ public class PunteggioHandler : MonoBehaviour {
 	}
 
 	IEnumerator IncreaseValueTo(int value){
-		// Steps of 100 can overshoot a target that is not a multiple of 100, e.g. 0 towards 250
-		// ends at 300.
+		// Steps of 100 stop on the target, e.g. 0 towards 250 ends at 250.
 		while (punteggioValue < value){
-			punteggioValue += 100;
+			punteggioValue = Mathf.Min(punteggioValue + 100, value);
 			yield return false;
 		}
 	}

@@ -16,6 +16,7 @@ public class SocialManager : MonoBehaviour {
 
 		StartCoroutine (sequenzaInizio ());
 		control = false;
+		FacebookAndroid.reauthorizationFinished += completionHandler;
 	}
 
 	IEnumerator sequenzaInizio(){
@@ -128,7 +129,7 @@ public class SocialManager : MonoBehaviour {
 
 		if( error != null)
 		{
-			GameObject.Find("FaceBookPostDialog").GetComponent<FacebookPostDialog>().allWrong();
+			fbPost.allWrong();
 			Debug.LogError( "Error = " + error );
 		}
 		else

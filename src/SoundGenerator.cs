@@ -157,8 +157,9 @@ public class SoundGenerator : MonoBehaviour {
 	}
 
 	public void stopMood(){
-		// Finds the first object named "Mood"; if none exists this throws.
-		StartCoroutine (StopMoodIE (GameObject.Find ("Mood").GetComponent<AudioSource> ()));
+		// Finds the first object named "Mood"; when none plays there is nothing to stop.
+		if (GameObject.Find ("Mood"))
+			StartCoroutine (StopMoodIE (GameObject.Find ("Mood").GetComponent<AudioSource> ()));
 
 	}
 
