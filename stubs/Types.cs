@@ -27,7 +27,6 @@ namespace UnityEngine
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
 		public static Vector2 operator -(Vector2 p, Vector2 q) => new Vector2(p.x - q.x, p.y - q.y);
-		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
 	}
 
 	public struct Vector3
@@ -43,7 +42,7 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
+		internal bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
 		public static bool operator ==(Rect p, Rect q) => p.x == q.x && p.y == q.y && p.width == q.width && p.height == q.height;
 		public static bool operator !=(Rect p, Rect q) => !(p == q);
 		public override bool Equals(object o) => o is Rect r && this == r;
