@@ -25,6 +25,9 @@ public static class FacebookAndroid
 	static bool sessionValid;
 	static List<object> permissions = new List<object>();
 
+	/// <summary>Set by a test's own call: the next reauthorization fails with this error.</summary>
+	public static string failNextReauthorization;
+
 	/// <summary>Told the outcome of reauthorizeWithPublishPermissions: an error, or null and the result.</summary>
 	public static event Action<string, object> reauthorizationFinished;
 
@@ -33,6 +36,7 @@ public static class FacebookAndroid
 		sessionValid = false;
 		permissions = new List<object>();
 		reauthorizationFinished = null;
+		failNextReauthorization = null;
 		Facebook.failNextPost = null;
 	}
 
@@ -52,8 +56,11 @@ public static class FacebookAndroid
 	public static void reauthorizeWithPublishPermissions(string[] publishPermissions, FacebookSessionDefaultAudience audience)
 	{
 		Engine.Print($"social reauthorize {string.Join(",", publishPermissions)} {audience}");
-		permissions.AddRange(publishPermissions.Except(permissions.Cast<string>()));
-		Engine.Later(() => reauthorizationFinished?.Invoke(null, string.Join(",", permissions)));
+		string error = failNextReauthorization;
+		failNextReauthorization = null;
+		if (error == null)
+			permissions.AddRange(publishPermissions.Except(permissions.Cast<string>()));
+		Engine.Later(() => reauthorizationFinished?.Invoke(error, error == null ? string.Join(",", permissions) : null));
 	}
 }
 
