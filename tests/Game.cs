@@ -34,6 +34,16 @@ public sealed class Game
 		Player.Wait(1);
 	}
 
+	/// <summary>From the intro, the info button, then the info screen's play-tutorial button.</summary>
+	public void ToSwipeTutorial()
+	{
+		Player.Wait(4);
+		Assert.True(Player.Tap("Info(Clone)"));
+		Player.Wait(3);
+		Assert.True(Player.Tap("PlayTutorial"));
+		Player.Wait(2);
+	}
+
 	public void Tap(GUIElement element)
 	{
 		Rect r = element.GetScreenRect();

@@ -153,11 +153,7 @@ public class JobsMenuTests
 	public void LevelScreen_WithoutMoodMusic_CircleTapStillStartsTheSequence()
 	{
 		var g = new Game();
-		g.Player.Wait(4);
-		Assert.True(g.Player.Tap("Info(Clone)"));
-		g.Player.Wait(4);
-		Assert.True(g.Player.Tap("PlayTutorial"));
-		g.Player.Wait(2);
+		g.ToSwipeTutorial();
 		for (int i = 0; i < 8 && GameObject.Find("Level Screen") == null; i++)
 		{
 			g.Player.Drag(500, 480, 100, 480);

@@ -70,11 +70,7 @@ public class StartTests
 		Assert.Null(GameObject.Find("Schermata Info"));
 		Assert.NotNull(GameObject.Find("Intro"));
 
-		g.Player.Wait(4);
-		g.Player.Tap("Info(Clone)");
-		g.Player.Wait(3);
-		g.Player.Tap("PlayTutorial");
-		g.Player.Wait(2);
+		g.ToSwipeTutorial();
 		Assert.Null(GameObject.Find("Schermata Info"));
 		Assert.NotNull(Game.Find<SwipeTutorial>("Tutorial"));
 	}
@@ -116,11 +112,7 @@ public class StartTests
 	public void SwipesMoveThePagesOneStepAndALeftSwipePastTheLastOpensTheLevelScreen()
 	{
 		Game g = new Game();
-		g.Player.Wait(4);
-		g.Player.Tap("Info(Clone)");
-		g.Player.Wait(3);
-		g.Player.Tap("PlayTutorial");
-		g.Player.Wait(2);
+		g.ToSwipeTutorial();
 		SwipeTutorial swipe = Game.Find<SwipeTutorial>("Tutorial");
 		void Swipe(float dx) { g.Player.Drag(320 - dx / 2, 480, 320 + dx / 2, 480); g.Player.Wait(0.5f); }
 		Swipe(300);
