@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// Builds in code the scene roots and prefabs that the scripts expect (shared/SCENE.md), wired as
+/// Builds in code the scene roots and prefabs that the scripts expect, wired as
 /// the engine's scene would wire them. Art is a blank placeholder: a named texture with a size, a
 /// named font, a named clip with a length.
 /// </summary>

@@ -109,8 +109,8 @@ public class SwipeTutorial : MonoBehaviour
             }
         }
         // Right swipes are refused once Frame1 is at x 0, so the first page cannot slide past the
-        // left edge.
-        if (swipeRight && !moving && (Frame1.transform.position.x < 0f))
+        // left edge; half a page is the bound because the 0.1 steps do not add back to exactly 0.
+        if (swipeRight && !moving && (Frame1.transform.position.x < -0.5f))
         {
             StartCoroutine(moveImageRight());
             // Set only after StartCoroutine, so moving blocks the checks below within this same
@@ -161,7 +161,7 @@ public class SwipeTutorial : MonoBehaviour
 
     private IEnumerator moveImageRight()
     {
-        if (Frame1.transform.position.x < 0f)
+        if (Frame1.transform.position.x < -0.5f)
         {
             int step = 0;
             while (step < 10)

@@ -1,6 +1,6 @@
 // Stand-in for the engine (Unity 4.x) player loop: the host loads a scene, sets each frame's input
 // and runs frames; this runs the scripts' callbacks, coroutines and invokes in the engine's order
-// (shared/ENGINE.md) and prints what a player would see or hear.
+// and prints what a player would see or hear.
 using System;
 using System.Collections;
 using System.Collections.Generic;

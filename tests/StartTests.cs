@@ -121,6 +121,8 @@ public class StartTests
 		Assert.Equal(-1f, swipe.Frame1.transform.position.x, 3);
 		Swipe(300);
 		Assert.Equal(0f, swipe.Frame1.transform.position.x, 3);
+		Swipe(300);
+		Assert.Equal(0f, swipe.Frame1.transform.position.x, 3);
 		for (int page = 1; page < 5; page++)
 			Swipe(-300);
 		Assert.Equal(0f, swipe.Frame5.transform.position.x, 3);
