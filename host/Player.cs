@@ -39,10 +39,12 @@ public sealed class Player
 		GUIElement element = GameObject.Find(name)?.GetComponent<GUIElement>();
 		if (element == null)
 			return false;
-		Rect r = element.GetScreenRect();
-		Tap(r.x + r.width / 2, r.y + r.height / 2);
+		Tap(element.GetScreenRect());
 		return true;
 	}
+
+	/// <summary>Taps the centre of a screen rect.</summary>
+	public void Tap(Rect r) => Tap(r.x + r.width / 2, r.y + r.height / 2);
 
 	/// <summary>Press, move over ten frames, release: a scroll for the mouse, a swipe for touches.</summary>
 	public void Drag(float x1, float y1, float x2, float y2)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -23,8 +24,12 @@ public sealed class Game
 	}
 
 	public string Output => output.ToString();
+	/// <summary>How many printed lines end with this text.</summary>
+	public int Lines(string end) => Output.Split('\n').Count(l => l.TrimEnd().EndsWith(end));
 	public GameEngine Engine_ => GameObject.Find("GameMaster").GetComponent<GameEngine>();
 	public static T Find<T>(string name) where T : Component => GameObject.Find(name)?.GetComponent<T>();
+	public static IEnumerable<T> Kids<T>(string name) where T : Component =>
+		GameObject.Find(name).transform.Cast<Transform>().Select(t => t.GetComponent<T>()).Where(c => c != null);
 
 	/// <summary>Waits for the intro to finish and taps its Dot32.</summary>
 	public void PastIntro()
@@ -44,26 +49,22 @@ public sealed class Game
 		Player.Wait(2);
 	}
 
-	public void Tap(GUIElement element)
-	{
-		Rect r = element.GetScreenRect();
-		Player.Tap(r.x + r.width / 2, r.y + r.height / 2);
-	}
+	public void Tap(GUIElement element) => Player.Tap(element.GetScreenRect());
 
-	/// <summary>Waits until the next colour of the sequence is lit, then taps it.</summary>
-	public void TapNext()
+	/// <summary>Waits until a lit dot is, or is not, the next colour of the sequence, then taps it.</summary>
+	public void TapLit(bool next)
 	{
-		for (int i = 0; i < 600; i++)
+		for (int i = 0; i < 900; i++)
 		{
-			DotBehaviour next = GameObject.Find("Game").transform.Cast<Transform>().Select(t => t.GetComponent<DotBehaviour>())
-				.FirstOrDefault(d => d != null && d.Phase == 1 && d.dotColor == Engine_.ColorList[0]);
-			if (next != null)
+			DotBehaviour dot = GameObject.Find("Game") == null ? null : Kids<DotBehaviour>("Game")
+				.FirstOrDefault(d => d.Phase == 1 && (d.dotColor == Engine_.ColorList[0]) == next);
+			if (dot != null)
 			{
-				Tap(next.guiTexture);
+				Tap(dot.guiTexture);
 				return;
 			}
 			Player.Wait(1 / 60f);
 		}
-		throw new Exception("the next colour never lit up");
+		throw new Exception("no such colour lit up");
 	}
 }

@@ -129,14 +129,7 @@ public class JobsMenuTests
 	{
 		var g = AtLevelScreen(2);
 		g.Player.Tap("cerchioLivello");
-		DotBehaviour wrong = null;
-		for (int i = 0; i < 900 && wrong == null; i++)
-		{
-			g.Player.Wait(1 / 60f);
-			wrong = GameObject.Find("Game")?.transform.Cast<Transform>().Select(t => t.GetComponent<DotBehaviour>())
-				.FirstOrDefault(d => d != null && d.Phase == 1 && d.dotColor != g.Engine_.ColorList[0]);
-		}
-		g.Tap(wrong.guiTexture);
+		g.TapLit(false);
 		g.Player.Wait(4);
 		Assert.True(g.Player.Tap("Icona_repeat_july"));
 		g.Player.Wait(1);

@@ -14,11 +14,9 @@ public class JobsPlayTests : IDisposable
 	Action watch;
 	static GameEngine E => Game.Find<GameEngine>("GameMaster");
 	static PunteggioHandler Score => Game.Find<PunteggioHandler>("Punteggio");
-	static IEnumerable<T> Kids<T>(string name) where T : Component =>
-		GameObject.Find(name).transform.Cast<Transform>().Select(t => t.GetComponent<T>()).Where(c => c != null);
-	static IEnumerable<DotBehaviour> Dots => Kids<DotBehaviour>("Game");
-	static GUITexture TapToContinue => Kids<GUITexture>("Game").FirstOrDefault(t => t.texture.name == "TapToContinue");
-	static string[] Texts => Kids<GUIText>("EndGameWindow(Clone)").Where(t => t.enabled).Select(t => t.text).ToArray();
+	static IEnumerable<DotBehaviour> Dots => Game.Kids<DotBehaviour>("Game");
+	static GUITexture TapToContinue => Game.Kids<GUITexture>("Game").FirstOrDefault(t => t.texture.name == "TapToContinue");
+	static string[] Texts => Game.Kids<GUIText>("EndGameWindow(Clone)").Where(t => t.enabled).Select(t => t.text).ToArray();
 	static int Stars => Enumerable.Range(1, 3).Select(i => Game.Find<GUITexture>("Icona_stella_tump" + i)).Count(s => s.enabled && s.texture.name == "stellaPiena");
 	string Read(string file) => File.ReadAllText(Path.Combine(g.Data, file));
 	string[] Tones(int from) => Regex.Matches(g.Output.Substring(from), @"play (tone\d+)").Select(m => m.Groups[1].Value).ToArray();
@@ -77,9 +75,7 @@ public class JobsPlayTests : IDisposable
 
 	void Lose()
 	{
-		DotBehaviour d = null;
-		Until(() => (d = Dots.FirstOrDefault(x => x.Phase == 1 && x.dotColor != E.ColorList[0])) != null);
-		g.Tap(d.guiTexture);
+		g.TapLit(false);
 		g.Player.Wait(2);
 	}
 

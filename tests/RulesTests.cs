@@ -57,7 +57,7 @@ public class RulesTests
 		score.setValue(240);
 		g.Player.Wait(0.5f);
 		Assert.Equal(240, score.punteggioValue);
-		Assert.Equal(3, g.Output.Split('\n').Count(l => l.EndsWith("play CoinDown")));
+		Assert.Equal(3, g.Lines("play CoinDown"));
 		score.setValue(380);
 		g.Player.Wait(0.5f);
 		Assert.Equal(380, score.punteggioValue);

@@ -11,8 +11,7 @@ public class SocialTests
 	/// <summary>Taps the centre of the one OnGUI button of last frame that shows this texture.</summary>
 	static void TapButton(Game g, string texture)
 	{
-		Rect r = Engine.GuiButtons.Single(b => b.texture.name == texture).rect;
-		g.Player.Tap(r.x + r.width / 2, r.y + r.height / 2);
+		g.Player.Tap(Engine.GuiButtons.Single(b => b.texture.name == texture).rect);
 		g.Player.Wait(0.2f);
 	}
 
@@ -39,7 +38,7 @@ public class SocialTests
 		g.PastIntro();
 		Assert.True(g.Player.Tap("cerchioLivello"));
 		g.Player.Wait(5);
-		g.TapNext(); g.TapNext(); g.TapNext();
+		g.TapLit(true); g.TapLit(true); g.TapLit(true);
 		g.Player.Wait(1);
 		g.Player.Tap(Screen.width / 2f, Screen.height / 2f);
 		g.Player.Wait(2);

@@ -23,8 +23,7 @@ public class StartTests
 		Game g = new Game();
 		g.Player.Wait(4);
 		MatrixBuilder matrix = Game.Find<MatrixBuilder>("Matrix");
-		DotIntroBehavior[] dots = GameObject.Find("Intro").transform.Cast<Transform>()
-			.Select(t => t.GetComponent<DotIntroBehavior>()).Where(d => d != null && d.name.StartsWith("Dot")).ToArray();
+		DotIntroBehavior[] dots = Game.Kids<DotIntroBehavior>("Intro").Where(d => d.name.StartsWith("Dot")).ToArray();
 		Assert.Equal(35, dots.Select(d => (d.myX, d.myY)).Distinct().Count());
 		Assert.All(dots, d => Assert.Equal("Dot" + d.myX + d.myY, d.name));
 		Assert.All(dots, d => Assert.Equal(matrix.MatrixPositions[d.myX, d.myY], d.guiTexture.pixelInset));
@@ -85,19 +84,19 @@ public class StartTests
 		TutorialScript tutorial = Game.Find<TutorialScript>("Tutorial");
 		foreach (var (bubble, tone) in new[] { (tutorial.dot2, "tone01"), (tutorial.dot3, "tone02") })
 		{
-			int heard = Count(g.Output, "play " + tone);
+			int heard = g.Lines("play " + tone);
 			g.Player.Wait(1);
-			Assert.Equal(heard, Count(g.Output, "play " + tone));
+			Assert.Equal(heard, g.Lines("play " + tone));
 			g.Player.Tap(10, 10);
 			g.Player.Wait(0.5f);
 			Assert.Equal(bubble.guiTexture.pixelInset.x, hand.pixelInset.x + hand.pixelInset.width * 0.08f, 2);
 			Assert.Equal(bubble.guiTexture.pixelInset.y, hand.pixelInset.y + hand.pixelInset.height * 0.97f, 2);
-			Assert.Equal(heard + 1, Count(g.Output, "play " + tone));
+			Assert.Equal(heard + 1, g.Lines("play " + tone));
 			g.Player.Wait(2);
 		}
 		// The hand reaches the third bubble by itself, then leaves the screen.
 		g.Player.Wait(1);
-		Assert.True(Count(g.Output, "play tone03") >= 2);
+		Assert.True(g.Lines("play tone03") >= 2);
 		Assert.True(hand.pixelInset.y < -1000);
 		Assert.Null(GameObject.Find("Level Screen"));
 		g.Player.Tap(10, 10);
@@ -105,8 +104,6 @@ public class StartTests
 		Assert.Null(GameObject.Find("Tutorial"));
 		Assert.Equal("1", Game.Find<GUIText>("LevelNumber").text);
 	}
-
-	static int Count(string text, string line) => text.Split('\n').Count(l => l.TrimEnd().EndsWith(line));
 
 	[Fact]
 	public void SwipesMoveThePagesOneStepAndALeftSwipePastTheLastOpensTheLevelScreen()
