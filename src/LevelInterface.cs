@@ -188,10 +188,9 @@ public class LevelInterface : MonoBehaviour {
 			// A release within 10 pixels of the press counts as a tap, not a drag.
 			if(Mathf.Abs(Input.mousePosition.y - firstMousePosition) < 10) {
 				foreach(Transform T in this.gameObject.transform) {
-					if((T.GetComponent<GUITexture>() as GUIElement).HitTest(Input.mousePosition)) {
-						// Tap handling expects a child GUIText holding the level number; only
-						// unlocked levels have one, because locked circles carry a padlock texture
-						// instead.
+					// Only unlocked levels have a child GUIText holding the level number; locked
+					// circles carry a padlock texture instead and ignore the tap.
+					if(T.GetComponentInChildren<GUIText>() && (T.GetComponent<GUITexture>() as GUIElement).HitTest(Input.mousePosition)) {
 						int target = int.Parse(T.GetComponentInChildren<GUIText>().text);
 
 						if(target <= gameEngine.ReadLevel()) {

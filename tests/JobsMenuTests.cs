@@ -43,6 +43,7 @@ public class JobsMenuTests
 		g.Player.Wait(1.5f);
 		Assert.Null(GameObject.Find("Level Screen"));
 		Assert.NotNull(GameObject.Find("LevelInterface"));
+		Assert.DoesNotContain("exception", g.Output);
 
 		g.Player.Tap("Livello2");
 		g.Player.Wait(1.5f);
