@@ -79,6 +79,11 @@ public class SwipeTutorial : MonoBehaviour
                 {
                     continue;
                 }
+                // A touch that lifts before it travels far enough frees the id as well.
+                if (TouchPhase.Ended == touch.phase)
+                {
+                    swipeID = -1;
+                }
                 Vector2 vector = position - startPos;
                 if (TouchPhase.Moved != touch.phase || !(vector.magnitude > minMovement))
                 {
@@ -117,15 +122,15 @@ public class SwipeTutorial : MonoBehaviour
             // frame.
             moving = true;
         }
-        // Frame4 still right of centre means a further page exists to slide in.
-        if (swipeLeft && !moving && (Frame4.transform.position.x > 0f))
+        // Frame4 not yet half a page off to the left means a further page exists to slide in; as
+        // for Frame1, half a page is the bound because the 0.1 steps do not add back to exactly 0.
+        if (swipeLeft && !moving && (Frame4.transform.position.x > -0.5f))
         {
             StartCoroutine(moveImageLeft());
             moving = true;
         }
-        // Strictly below 0 needs Frame4 already off to the left; while it sits at exactly 0
-        // neither left branch fires.
-        if (swipeLeft && !moving && (Frame4.transform.position.x < 0f))
+        // Frame4 off to the left means the last page is showing.
+        if (swipeLeft && !moving && (Frame4.transform.position.x < -0.5f))
         {
             GameObject.Find("GameMaster").GetComponent<GameEngine>().CreateLevelScreen();
             // The tutorial removes itself after handing over to the level screen.
@@ -139,7 +144,7 @@ public class SwipeTutorial : MonoBehaviour
     /// </summary>
     private IEnumerator moveImageLeft()
     {
-        if (Frame4.transform.position.x > 0f)
+        if (Frame4.transform.position.x > -0.5f)
         {
             int step = 0;
             while (step < 10)

@@ -59,9 +59,14 @@ public class StartTests
 		Game g = new Game();
 		g.Player.Wait(4);
 		Assert.True(g.Player.Tap("Info(Clone)"));
+		g.Player.Tap("Info(Clone)");
 		g.Player.Wait(3);
 		Assert.Null(GameObject.Find("Intro"));
 		Assert.NotNull(GameObject.Find("Schermata Info"));
+		Assert.DoesNotContain("exception", g.Output);
+		float y = Game.Find<GUITexture>("MiroMex").pixelInset.y;
+		g.Player.Wait(0.5f);
+		Assert.Equal(y, Game.Find<GUITexture>("MiroMex").pixelInset.y);
 		g.Player.Tap("PlayTumpDotCom");
 		Assert.Contains("open http://www.game-site.example/", g.Output);
 		g.Player.Tap("icona_chiudi_schermata");
@@ -116,6 +121,8 @@ public class StartTests
 		Assert.Equal(0f, swipe.Frame1.transform.position.x);
 		Swipe(-300);
 		Assert.Equal(-1f, swipe.Frame1.transform.position.x, 3);
+		// A short tap leaves the next swipe to be measured from its own start.
+		g.Player.Tap(600, 480);
 		Swipe(300);
 		Assert.Equal(0f, swipe.Frame1.transform.position.x, 3);
 		Swipe(300);
