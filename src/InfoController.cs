@@ -15,6 +15,8 @@ public class InfoController : MonoBehaviour {
 	void Update () {
 		// Acts only on a click that lands on this icon's texture.
 		if(Input.GetMouseButtonDown(0) && myTexture.HitTest(Input.mousePosition)){
+			// Answers one tap only: the dots it renames are not found a second time.
+			enabled = false;
 			DelayedFalling();
 		}
 	}

@@ -7,6 +7,7 @@ public class PlayTutorial : MonoBehaviour {
 
 	private GUITexture myTexture, MiroMexTexture;
 	private bool once = false;
+	private float MiroMexY;
 	private Animation MiroMex;
 	void Start () {
 		SchermataInfo = GameObject.Find("Schermata Info");
@@ -16,11 +17,12 @@ public class PlayTutorial : MonoBehaviour {
 		MiroMex = GameObject.Find("MiroMex").GetComponent<Animation>();
 		// Stretches MiroMex to the full width at a 640:100 aspect ratio: 640 wide gives 100 high.
 		MiroMexTexture.pixelInset = new Rect(MiroMexTexture.pixelInset.x, MiroMexTexture.pixelInset.y, Screen.width, Screen.width * 100/640);
+		MiroMexY = MiroMexTexture.pixelInset.y;
 	}
 	void LateUpdate () {
-		// Runs every frame until the tap, so the height term builds on itself each frame.
+		// Runs every frame until the tap, from the height MiroMex had at Start, so it stays put.
 		if(!once) {
-			MiroMexTexture.pixelInset = new Rect(Screen.width/2-MiroMexTexture.pixelInset.width/2, MiroMexTexture.pixelInset.y * Screen.height/960 + MiroMexTexture.pixelInset.height*1.5f, MiroMexTexture.pixelInset.width, MiroMexTexture.pixelInset.height);
+			MiroMexTexture.pixelInset = new Rect(Screen.width/2-MiroMexTexture.pixelInset.width/2, MiroMexY * Screen.height/960 + MiroMexTexture.pixelInset.height*1.5f, MiroMexTexture.pixelInset.width, MiroMexTexture.pixelInset.height);
 		}
 	}
 	// Update is called once per frame
