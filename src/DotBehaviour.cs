@@ -82,6 +82,9 @@ public class DotBehaviour : MonoBehaviour {
 				punteggio.combo = 0;
 			}
 				
+			// Destroy waits for the end of the frame; disabled, a second fixed step in this frame
+			// cannot expire the dot again.
+			enabled = false;
 			Destroy(gameObject);
 		}		
 	}
