@@ -324,9 +324,8 @@ public class SoundGenerator : MonoBehaviour {
 	public void PlayRandomSound(){
 		
 		GameObject temp = new GameObject();
-		// The int Random.Range upper bound is exclusive, so the last clip in SuoniTump is never
-		// picked here.
-		AudioClip randomClip = SuoniTump[Random.Range(0, SuoniTump.Length - 1)];
+		// The int Random.Range upper bound is exclusive, so every clip in SuoniTump can be picked.
+		AudioClip randomClip = SuoniTump[Random.Range(0, SuoniTump.Length)];
 		temp.name = randomClip.name;
 		temp.transform.parent = this.gameObject.transform;
 		temp.AddComponent<AudioSource>();
@@ -338,9 +337,8 @@ public class SoundGenerator : MonoBehaviour {
 	
 	public void PlayVictorySound(){
 		
-		// Exclusive upper bound again: the last congratulation clip and the phrase at that index
-		// are never chosen.
-		int random = Random.Range(0, CongratulationSounds.Length - 1);
+		// Exclusive upper bound again, so any congratulation clip and its phrase can be chosen.
+		int random = Random.Range(0, CongratulationSounds.Length);
 		
 		GameObject temp = new GameObject();
 		

@@ -282,8 +282,8 @@ public class topBarController : MonoBehaviour {
 		GUIText numero = GameObject.Find ("LevelNumber").GetComponent<GUIText> ();
 		yield return new WaitForSeconds(0.2f);
 		// Starts after a 0.2 second delay and brings the bar's alpha to about 0.25 in steps of
-		// 0.01 per frame.
-		while(alpha < 0.25)
+		// 0.01 per frame; it gives way once the settings open, so FadeOut can take alpha to zero.
+		while(alpha < 0.25 && !ConfOpen)
 		{
 			alpha += 0.01f;
 			yield return false;
