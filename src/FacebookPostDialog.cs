@@ -40,7 +40,7 @@ public class FacebookPostDialog : MonoBehaviour {
 		fase = 0;
 		myText = gameObject.AddComponent<GUITexture>();
 		myText.pixelInset = windowRect;
-		myText.texture = (Texture)sureToPublish;
+		myText.texture = sureToPublish;
 		Debug.Log(Screen.width);
 	}
 	
@@ -98,16 +98,16 @@ public class FacebookPostDialog : MonoBehaviour {
 		// panel.
 		switch (fase) {
 			case 0:
-				myText.texture = (Texture)sureToPublish;
+				myText.texture = sureToPublish;
 			break;
 			case 1:
-				myText.texture = (Texture)publishing;
+				myText.texture = publishing;
 			break;
 			case 2:
-				myText.texture = (Texture)alright;
+				myText.texture = alright;
 			break;
 			case 3:
-				myText.texture = (Texture)alWrong;
+				myText.texture = alWrong;
 			break;
 		}
 	}

@@ -35,13 +35,13 @@ public class InfoController : MonoBehaviour {
 		dott.name="ciro";
 		// Dot03 and Dot04 are shown again, recoloured, and renamed so later lookups by their old
 		// names no longer find them.
-		dott.guiTexture.color = new Color(0.17058824f,0.17058824f,(float)(43f/255f),1f);
-		dott.GetComponent<DotIntroBehavior>().dotColor=new Color(0.17058824f,0.17058824f,(float)(43f/255f),1f);
+		dott.guiTexture.color = new Color(0.17058824f,0.17058824f,43f/255f,1f);
+		dott.GetComponent<DotIntroBehavior>().dotColor=new Color(0.17058824f,0.17058824f,43f/255f,1f);
 		dott=GameObject.Find("Dot04");
 		dott.guiTexture.enabled = true;
 		dott.name="ciro";
-		dott.guiTexture.color = new Color(0.17058824f,0.17058824f,(float)(43f/255f),1f);
-		dott.GetComponent<DotIntroBehavior>().dotColor=new Color(0.17058824f,0.17058824f,(float)(43f/255f),1f);
+		dott.guiTexture.color = new Color(0.17058824f,0.17058824f,43f/255f,1f);
+		dott.GetComponent<DotIntroBehavior>().dotColor=new Color(0.17058824f,0.17058824f,43f/255f,1f);
 		
 		
 		// Every intro child gets an explode effect, growing by 5% and fading at 0.1 per step.

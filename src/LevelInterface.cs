@@ -190,7 +190,7 @@ public class LevelInterface : MonoBehaviour {
 				foreach(Transform T in this.gameObject.transform) {
 					// Only unlocked levels have a child GUIText holding the level number; locked
 					// circles carry a padlock texture instead and ignore the tap.
-					if((T.GetComponent<GUITexture>() as GUIElement).HitTest(Input.mousePosition) && T.GetComponentInChildren<GUIText>()) {
+					if(T.GetComponent<GUITexture>().HitTest(Input.mousePosition) && T.GetComponentInChildren<GUIText>()) {
 						int target = int.Parse(T.GetComponentInChildren<GUIText>().text);
 
 						if(target <= gameEngine.ReadLevel()) {

@@ -33,7 +33,7 @@ public class LevelSelfCentering : MonoBehaviour {
 	void Update () {
 		son.myColor = CorrectColor;
 		// Taps are ignored while the top bar's ConfOpen is true.
-		if(Input.GetMouseButtonDown(0) && (myTexture as GUIElement).HitTest(Input.mousePosition) && barController.ConfOpen == false){
+		if(Input.GetMouseButtonDown(0) && myTexture.HitTest(Input.mousePosition) && barController.ConfOpen == false){
 			GameObject.Find("SoundController").GetComponent<SoundGenerator>().stopMood();
 			barController.MoveBarUp();
 			StartCoroutine(CloseAndGo());

@@ -28,7 +28,7 @@ public class PlayTutorial : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// once makes the tap fire a single time.
-		if(Input.GetMouseButton(0) && (myTexture as GUIElement).HitTest(Input.mousePosition) && !once) {
+		if(Input.GetMouseButton(0) && myTexture.HitTest(Input.mousePosition) && !once) {
 			once = true;
 			foreach(Transform childLevel in SchermataInfo.transform) {
 				// The added Rigidbody and the disabled Animator let the info screen children fall

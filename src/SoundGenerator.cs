@@ -377,7 +377,7 @@ public class SoundGenerator : MonoBehaviour {
 		// Width for a 35-pixel-high image keeping aspect ratio, e.g. 400x100 gives 140.
 		float width = TapToContinue.width * 35 / TapToContinue.height;
 
-		tapToContinue.guiTexture.pixelInset = new Rect (((float)Screen.width - width) / 2, 70, width, 35);
+		tapToContinue.guiTexture.pixelInset = new Rect ((Screen.width - width) / 2, 70, width, 35);
 
 	}
 	
