@@ -298,8 +298,6 @@ public class EndWindowController : MonoBehaviour {
 			// Loop
 			yield return false;
 		}
-		GameEngine engine = GameObject.Find("GameMaster").GetComponent<GameEngine>();
-		
 		gameEngine.CreateLevelScreen();
 		Destroy(gameObject);
 	}

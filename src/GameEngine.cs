@@ -113,9 +113,7 @@ public class GameEngine : MonoBehaviour {
 		
 		// Every three levels add one step, starting at 3: levels 1 to 3 give 3, levels 4 to 6 give
 		// 4, and level 7 gives 5.
-		int sound_level = ((level - (level-1)%3)/3) + 3 ;
-		
-		return sound_level;
+		return ((level - (level-1)%3)/3) + 3 ;
 	}
 	
 	
@@ -182,8 +180,7 @@ public class GameEngine : MonoBehaviour {
         
 			try{
 				using ( StreamReader sr = new StreamReader(filePath)){
-				string tempContent = sr.ReadToEnd();
-				theContent = tempContent;
+				theContent = sr.ReadToEnd();
 				}
 			}
 			catch (System.Exception ex){
@@ -213,8 +210,7 @@ public class GameEngine : MonoBehaviour {
         
 			try{
 				using ( StreamReader sr = new StreamReader(filePath)){
-				string tempContent = sr.ReadToEnd();
-				theContent = tempContent;
+				theContent = sr.ReadToEnd();
 				}
 			}
 			catch (System.Exception ex){
@@ -264,8 +260,7 @@ public class GameEngine : MonoBehaviour {
         
 			try{
 				using ( StreamReader sr = new StreamReader(filePath)){
-				string tempContent = sr.ReadToEnd();
-				theContent = tempContent;
+				theContent = sr.ReadToEnd();
 				}
 			}
 			catch (System.Exception ex){
@@ -294,8 +289,7 @@ public class GameEngine : MonoBehaviour {
         
 			try{
 				using ( StreamReader sr = new StreamReader(filePath)){
-				string tempContent = sr.ReadToEnd();
-				theContent = tempContent;
+				theContent = sr.ReadToEnd();
 				}
 			}
 			catch (System.Exception ex){

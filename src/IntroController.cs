@@ -113,8 +113,6 @@ public class IntroController : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		GameObject palla1 = GameObject.Find("Dot03");
 		GameObject palla2 = GameObject.Find("Dot04");
-		Color palla1Color = palla1.GetComponent<GUITexture>().color;
-		Color palla2Color = palla2.GetComponent<GUITexture>().color;
 		
 		palla1.GetComponent<GUITexture>().texture = TuText;
 		soundGenerator.CreateAndPlayTumpSound();

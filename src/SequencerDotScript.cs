@@ -199,9 +199,7 @@ public class SequencerDotScript : MonoBehaviour {
 		
 		// Length grows by one every three levels from 3: levels 1-2 give 3, 3-5 give 4, 6-8 give
 		// 5.
-		int seqLenght = (level - (level - 1) % 3) / 3 + 3;
-		
-		return seqLenght;
+		return (level - (level - 1) % 3) / 3 + 3;
 		
 	}
 	

@@ -60,11 +60,9 @@ public class SwipeTutorial : MonoBehaviour
         swipeUp = false;
         swipeDown = false;
         Touch[] touches = Input.touches;
-        Touch[] array = touches;
-        int i = 0;
-        for (int length = touches.Length; i < length; i++)
+        for (int i = 0; i < touches.Length; i++)
         {
-            Touch touch = array[i];
+            Touch touch = touches[i];
             Vector2 position = touch.position;
             // Only one finger is tracked at a time; touches that begin while another is tracked
             // are ignored.
