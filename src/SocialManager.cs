@@ -87,27 +87,25 @@ public class SocialManager : MonoBehaviour {
 
 		imgUrl = "http://images.example/Fb_Memory_Master/Memory_master-" + _level + ".png";
 		
-		System.Collections.Generic.List<System.Object> test = FacebookAndroid.getSessionPermissions();
-		
-		int i = 0;
+		System.Collections.Generic.List<System.Object> permissions = FacebookAndroid.getSessionPermissions();
 		
 		
 		
-		Debug.Log("permission type = " + (test.GetType()) + "    permission " + test);
+		
+		Debug.Log("permission type = " + (permissions.GetType()) + "    permission " + permissions);
 		
 		
 		bool hasPub = false;
 		
 		// The post is made only if "publish_actions" is among the granted permissions; otherwise
 		// publish permission is requested and nothing is posted on this call.
-		foreach (string tbl in test)
+		foreach (string permission in permissions)
 		{
 			
-			if(tbl=="publish_actions")
+			if(permission=="publish_actions")
 				hasPub = true;
 			
 			
-			i++;
 		}
 		
 		if (hasPub)
