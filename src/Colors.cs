@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class Colors : MonoBehaviour
@@ -38,7 +37,7 @@ public class Colors : MonoBehaviour
 		if (Level > 75)
 			lastProvendIndex = 15;
 
-		int newIndex = UnityEngine.Random.Range (0, lastProvendIndex);
+		int newIndex = Random.Range (0, lastProvendIndex);
 		return matrixColors [newIndex];
 	}
 

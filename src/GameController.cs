@@ -93,13 +93,13 @@ public class GameController : MonoBehaviour {
 	private void instantiateDot(){
 		// Range upper bounds are exclusive, so cells run x 0..6 and y 0..4; MatrixOccupied must be
 		// at least 7 by 5.
-		int xx = UnityEngine.Random.Range(0,7);
-		int yy = UnityEngine.Random.Range(0,5);
+		int xx = Random.Range(0,7);
+		int yy = Random.Range(0,5);
 		
 		// Retries until a free cell turns up; if every cell is occupied this loop never ends.
 		while(matrix.MatrixOccupied[xx,yy]){
-			xx = UnityEngine.Random.Range(0,7);
-			yy = UnityEngine.Random.Range(0,5);
+			xx = Random.Range(0,7);
+			yy = Random.Range(0,5);
 		}
 
 			

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -132,7 +131,7 @@ public class SwipeTutorial : MonoBehaviour
         {
             GameObject.Find("GameMaster").GetComponent<GameEngine>().CreateLevelScreen();
             // The tutorial removes itself after handing over to the level screen.
-            UnityEngine.Object.Destroy(gameObject);
+            Destroy(gameObject);
         }
     }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -129,7 +128,7 @@ public class TutorialScript : MonoBehaviour
         if (finish && Input.GetMouseButtonDown(0))
         {
             GameObject.Find("GameMaster").GetComponent<GameEngine>().CreateLevelScreen();
-            UnityEngine.Object.Destroy(gameObject);
+            Destroy(gameObject);
         }
     }
 
@@ -150,22 +149,22 @@ public class TutorialScript : MonoBehaviour
         soundController.PlaySequenceNumber(2);
         yield return new WaitForSeconds(1.5f);
         // Destroying the GUIText/GUITexture components clears the intro before the bubble phase.
-        UnityEngine.Object.Destroy(FirstSentence);
-        UnityEngine.Object.Destroy(SecondSentence);
-        UnityEngine.Object.Destroy(ThirdSentence);
-        UnityEngine.Object.Destroy(FourthSentence);
-        UnityEngine.Object.Destroy(dot);
+        Destroy(FirstSentence);
+        Destroy(SecondSentence);
+        Destroy(ThirdSentence);
+        Destroy(FourthSentence);
+        Destroy(dot);
         dot1.enabled = true;
         yield return new WaitForSeconds(0.5f);
         // Decoy bubbles appear for half a second each and are destroyed; dot2 stays as the first
         // correct bubble.
-        UnityEngine.Object.Destroy(dot1.gameObject);
+        Destroy(dot1.gameObject);
         dot6.enabled = true;
         yield return new WaitForSeconds(0.5f);
-        UnityEngine.Object.Destroy(dot6.gameObject);
+        Destroy(dot6.gameObject);
         dot7.enabled = true;
         yield return new WaitForSeconds(0.5f);
-        UnityEngine.Object.Destroy(dot7.gameObject);
+        Destroy(dot7.gameObject);
         dot2.enabled = true;
         TapiIt.color = Color.black;
         // Waits while no mouse button or touch is held; the hand only moves after the player
@@ -194,20 +193,20 @@ public class TutorialScript : MonoBehaviour
             yield return null;
         }
         // A copy is exploded so the original stays available for the replay loop.
-        GameObject Dot2Copy = UnityEngine.Object.Instantiate(dot2.gameObject) as GameObject;
+        GameObject Dot2Copy = Instantiate(dot2.gameObject) as GameObject;
         Dot2Copy.AddComponent<ExplodeBubble>();
         // Tone index matches the tap order: dot2 plays 0, dot3 plays 1, dot5 plays 2.
         soundController.PlaySequenceNumber(0);
         yield return new WaitForSeconds(0.2f);
         dot8.enabled = true;
         yield return new WaitForSeconds(0.5f);
-        UnityEngine.Object.Destroy(dot8.gameObject);
+        Destroy(dot8.gameObject);
         dot9.enabled = true;
         yield return new WaitForSeconds(0.5f);
-        UnityEngine.Object.Destroy(dot9.gameObject);
+        Destroy(dot9.gameObject);
         dot13.enabled = true;
         yield return new WaitForSeconds(0.5f);
-        UnityEngine.Object.Destroy(dot13.gameObject);
+        Destroy(dot13.gameObject);
         dot3.enabled = true;
         popping.color = Color.black;
         rightorder.color = Color.black;
@@ -230,24 +229,24 @@ public class TutorialScript : MonoBehaviour
             }
             yield return null;
         }
-        GameObject Dot3Copy = UnityEngine.Object.Instantiate(dot3.gameObject) as GameObject;
+        GameObject Dot3Copy = Instantiate(dot3.gameObject) as GameObject;
         Dot3Copy.AddComponent<ExplodeBubble>();
         soundController.PlaySequenceNumber(1);
         dot10.enabled = true;
         yield return new WaitForSeconds(0.5f);
-        UnityEngine.Object.Destroy(dot10.gameObject);
+        Destroy(dot10.gameObject);
         dot11.enabled = true;
         yield return new WaitForSeconds(0.5f);
-        UnityEngine.Object.Destroy(dot11.gameObject);
+        Destroy(dot11.gameObject);
         dot4.enabled = true;
         yield return new WaitForSeconds(0.5f);
         dot12.enabled = true;
         yield return new WaitForSeconds(0.5f);
-        UnityEngine.Object.Destroy(dot12.gameObject);
+        Destroy(dot12.gameObject);
         dot5.enabled = true;
         // dot4 is removed in the same frame dot5 appears, and the following yield lets dot5 show
         // before the hand heads for it.
-        UnityEngine.Object.Destroy(dot4.gameObject);
+        Destroy(dot4.gameObject);
         yield return null;
         firstHandPosition = new Rect(-(etHand.pixelInset.width * 0.08f - dot5.gameObject.guiTexture.pixelInset.x), -(etHand.pixelInset.height * 0.97f - dot5.gameObject.guiTexture.pixelInset.y), etHand.pixelInset.width, etHand.pixelInset.height);
         deltaX = etHand.pixelInset.x - firstHandPosition.x;
@@ -264,7 +263,7 @@ public class TutorialScript : MonoBehaviour
             }
             yield return null;
         }
-        GameObject Dot5Copy = UnityEngine.Object.Instantiate(dot5.gameObject) as GameObject;
+        GameObject Dot5Copy = Instantiate(dot5.gameObject) as GameObject;
         Dot5Copy.AddComponent<ExplodeBubble>();
         soundController.PlaySequenceNumber(2);
         Enjoy.color = Color.black;
@@ -293,10 +292,10 @@ public class TutorialScript : MonoBehaviour
         // parented here so they are destroyed with it.
         while (true)
         {
-            for (int i1 = 0; i1 < 3; i1++)
+            for (int sphere = 0; sphere < 3; sphere++)
             {
-                soundController.PlaySequenceNumber(i1);
-                GameObject NewSphere = UnityEngine.Object.Instantiate(correctSpheres[i1]) as GameObject;
+                soundController.PlaySequenceNumber(sphere);
+                GameObject NewSphere = Instantiate(correctSpheres[sphere]) as GameObject;
                 NewSphere.transform.parent = this.transform;
                 NewSphere.AddComponent<ExplodeBubble>();
                 yield return new WaitForSeconds(0.5f);
