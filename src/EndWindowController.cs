@@ -55,7 +55,7 @@ public class EndWindowController : MonoBehaviour {
 	public Texture condividiTexture;
 	public GameObject FBDialog;
 	
-	//потенциально используется для разрешения нажатия на кнопки при затухании
+	//taps on the window are ignored while false, as the share dialog and the fade-out exits set it
 	public bool clickable = true;
 	
 	// Use this for initialization
@@ -284,7 +284,7 @@ public class EndWindowController : MonoBehaviour {
 		Destroy(gameObject);
 	}
 
-	//Another version of a season/mode changing exit function
+	//fades out all menu elements and opens the level screen for a new sequence
 	private IEnumerator RepeatLevelChangingSequence() {
 		float alpha = 1f;
 		while(alpha >0){

@@ -54,7 +54,7 @@ public class topBarController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		// BarColor channels appear to be on a 0-255 scale; dividing by 510 gives half the Color
+		// BarColor channels are on a 0-255 scale; dividing by 510 gives half the Color
 		// value, so a channel of 255 becomes 0.5. The alpha is animated separately by FadeIn,
 		// FadeOut and PopDownConf.
 		TrueBarColor = new Color (BarColor.r*1f/510f, BarColor.g*1f/510f, BarColor.b*1f/510f, alpha);
