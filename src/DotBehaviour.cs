@@ -100,15 +100,15 @@ public class DotBehaviour : MonoBehaviour {
 		
 		// This clone is made before Phase becomes 4. Its DotBehaviour is removed so it cannot
 		// react itself. Its higher z draws the outline above the dimmed original.
-		GameObject a = Instantiate(gameObject) as GameObject;
-		Destroy (a.GetComponent<DotBehaviour>());
-		a.name = "Teodoro";
-		a.transform.parent = gameObject.transform;
-		a.transform.position = new Vector3(gameObject.transform.position.x, 
+		GameObject outline = Instantiate(gameObject) as GameObject;
+		Destroy (outline.GetComponent<DotBehaviour>());
+		outline.name = "Teodoro";
+		outline.transform.parent = gameObject.transform;
+		outline.transform.position = new Vector3(gameObject.transform.position.x, 
 			                                   gameObject.transform.position.y,
 			                                   gameObject.transform.position.z + 1);
-		a.guiTexture.texture = emptyCirlce;				
-		a.guiTexture.color = new Color(dotColor.r, dotColor.g, dotColor.b, 1);			
+		outline.guiTexture.texture = emptyCirlce;				
+		outline.guiTexture.color = new Color(dotColor.r, dotColor.g, dotColor.b, 1);			
 		// Phase 4 makes both FixedUpdate and CheckHit skip this dot.
 		Phase = 4;	
 		
