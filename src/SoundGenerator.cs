@@ -452,12 +452,12 @@ public class SoundGenerator : MonoBehaviour {
 	public void PlaySequenceNumber(int position){
 		GameObject temp = new GameObject();
 		
-		AudioClip randomClip = SuoniSessione[position];
-		temp.name = randomClip.name;
+		AudioClip sequenceClip = SuoniSessione[position];
+		temp.name = sequenceClip.name;
 		temp.transform.parent = this.gameObject.transform;
 		temp.AddComponent<AudioSource>();
 		temp.audio.volume = 0.5f;
-		temp.audio.clip = randomClip;
+		temp.audio.clip = sequenceClip;
 		temp.audio.Play();
 		
 	}
